@@ -45,12 +45,21 @@ namespace MineSweaper
             int GeneratedMine = 0;
             do
             {
-                Console.Write("number of row : ");
-                this.Row = int.Parse(Console.ReadLine());
-                Console.Write("number of column : ");
-                this.Column = int.Parse(Console.ReadLine());
-                Console.Write("number of mine : ");
-                this.Mine = int.Parse(Console.ReadLine());
+                try
+                {
+                    Console.Write("number of row : ");
+                    this.Row = int.Parse(Console.ReadLine());
+                    Console.Write("number of column : ");
+                    this.Column = int.Parse(Console.ReadLine());
+                    Console.Write("number of mine : ");
+                    this.Mine = int.Parse(Console.ReadLine());
+                }
+                catch (Exception e) when (e is FormatException || e is OverflowException)
+                {
+                    // An answer that is not a number, or too large for an int, is refused like a size
+                    // below 1, so the prompts start again.
+                    this.Row = 0;
+                }
             } while (1 > Row || 1 > Column || 1 > Mine || (long)Row * Column < Mine);
 
             PlayerCursor = new Cursor(Column - 1, Row - 1, 8, 1, 3, 1);

@@ -42,11 +42,11 @@ namespace MineSweaper.Tests
         }
 
         [Fact]
-        public void SetupAsksAgainAfterARefusedSizeAndPlacesTheMines()
+        public void SetupAsksAgainAfterARefusedAnswerAndPlacesTheMines()
         {
-            var field = Field(NewGame("0\n3\n1\n4\n5\n3\n"));
+            var field = Field(NewGame("0\n3\n1\n4\nfive\n\n99999999999\n4\n5\n3\n"));
 
-            Assert.Equal(2, output.ToString().Split("number of row : ").Length - 1);
+            Assert.Equal(5, output.ToString().Split("number of row : ").Length - 1);
             Assert.Equal(4, field.GetLength(0));
             Assert.Equal(5, field.GetLength(1));
             Assert.Equal(3, field.Cast<int>().Count(cell => cell == 9));
