@@ -24,12 +24,12 @@ namespace MineSweaper
         /// <summary>
         /// 実際の判定座標
         /// </summary>
-        public int BoardX { get { return (x - 8) / 3; } }
+        public int BoardX { get { return (x - OffsetX) / IntervalX; } }
 
         /// <summary>
         /// 実際の判定座標
         /// </summary>
-        public int BoardY { get { return y - 1; } }
+        public int BoardY { get { return y - OffsetY; } }
 
         /// <summary>
         /// ゲーム上の位置
